@@ -113,48 +113,48 @@ public class EnvTechCorePanel : MonoBehaviour
     private void UpdateState()
     {
         //装配站状态
-        if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.Init)
+        if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.Init)
         {
             ArmStatusValue.text = "初始态需复位";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.ClearPoint)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.ClearPoint)
         {
             ArmStatusValue.text = "已到清理点";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.GoClear)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.GoClear)
         {
             ArmStatusValue.text = "去清理点";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.ExchangePoint)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.ExchangePoint)
         {
             // e.g. techcore_level 2 shows "2难度装配中".
             ArmStatusValue.text = App.Instance.techcoreInfo[teamId].techcore_level.ToString() + "难度装配中";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.GoExchangePoint)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.GoExchangePoint)
         {
             ArmStatusValue.text = "去" + App.Instance.techcoreInfo[teamId].techcore_level.ToString() + "难度装配点";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.ResetPoint)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.ResetPoint)
         {
             ArmStatusValue.text = "已到复位点";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.Resetting)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.Resetting)
         {
             ArmStatusValue.text = "去复位点";
         }
-        else if (App.Instance.techcoreInfo[teamId].status == Exchange2023StatusFromServer.Stop)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.Stop)
         {
             ArmStatusValue.text = "急停中";
         }
-        else if (App.Instance.exchangeInfo[teamId].state == Exchange2023StatusFromServer.ResetedToOtherSide)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.ResetedToOtherSide)
         {
             ArmStatusValue.text = "已到对面复位点";
         }
-        else if (App.Instance.exchangeInfo[teamId].state == Exchange2023StatusFromServer.ResetingToOtherSide)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.ResetingToOtherSide)
         {
             ArmStatusValue.text = "去对面复位点";
         }
-        else if (App.Instance.exchangeInfo[teamId].state == Exchange2023StatusFromServer.Initing)
+        else if (App.Instance.techcoreInfo[teamId].status == TechCore2026StatusFromServer.Initing)
         {
             ArmStatusValue.text = "初始化中";
         }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Log tags for Debuger.
+/// </summary>
+public enum DebugLogEnum
+{
+    JUDGE,
+}

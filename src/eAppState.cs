@@ -1,0 +1,8 @@
+/// <summary>
+/// The page the console shows.
+/// </summary>
+public enum eAppState
+{
+    SelectMatch,
+    UserLoginPage,
+}
