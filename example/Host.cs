@@ -67,7 +67,11 @@ public static class Host
     /// </summary>
     public static void Click(string path, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
     {
-        GameObject target = GameObject.Find(path);
+        Click(GameObject.Find(path), button);
+    }
+
+    public static void Click(GameObject target, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
+    {
         if (!target.activeInHierarchy)
         {
             return;
@@ -84,7 +88,11 @@ public static class Host
     /// </summary>
     public static void Type(string path, string text)
     {
-        GameObject target = GameObject.Find(path);
+        Type(GameObject.Find(path), text);
+    }
+
+    public static void Type(GameObject target, string text)
+    {
         if (!target.activeInHierarchy)
         {
             return;

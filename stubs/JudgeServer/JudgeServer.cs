@@ -65,14 +65,15 @@ public class JudgeServer : IDisposable
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
+                NetworkStream stream = client.GetStream();
                 lock (clients)
                 {
                     clients.Add(client);
                 }
-                new Thread(() => Serve(client.GetStream())) { IsBackground = true }.Start();
+                new Thread(() => Serve(stream)) { IsBackground = true }.Start();
             }
         }
-        catch (SocketException)
+        catch (Exception e) when (e is SocketException || e is InvalidOperationException)
         {
             // The listener is stopped.
         }
