@@ -32,7 +32,10 @@ public class CheckListTests : Scene
         Host.Click(Row(2, "Delete"));
         Host.Frame();
         Assert.Equal(new[] { "乙二", "丙" }, File.ReadAllLines(CheckListFile));
-        Assert.Equal(3, Content.childCount);
+        Host.Click(Row(0, "Delete"));
+        Host.Frame();
+        Assert.Equal(new[] { "丙" }, File.ReadAllLines(CheckListFile));
+        Assert.Equal(2, Content.childCount);
     }
 
     [Fact]
