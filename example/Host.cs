@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using TMPro;
 using UnityEngine;
@@ -137,7 +138,35 @@ public static class Host
     }
 
     /// <summary>
-    /// One line of host input: click, rclick, type, slide, wait or show.
+    /// A judge server report played by hand: the field at the dotted path from App.Instance,
+    /// through public fields and array indexes, takes the value converted to its type.
+    /// </summary>
+    public static void Set(string path, string value)
+    {
+        object owner = App.Instance;
+        string[] names = path.Split('.');
+        for (int i = 0; i < names.Length; i++)
+        {
+            Array array = owner as Array;
+            int index = array != null ? int.Parse(names[i], CultureInfo.InvariantCulture) : 0;
+            FieldInfo field = array != null ? null : owner.GetType().GetField(names[i]);
+            if (i < names.Length - 1)
+            {
+                owner = array != null ? array.GetValue(index) : field.GetValue(owner);
+            }
+            else if (array != null)
+            {
+                array.SetValue(Convert.ChangeType(value, array.GetType().GetElementType(), CultureInfo.InvariantCulture), index);
+            }
+            else
+            {
+                field.SetValue(owner, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+            }
+        }
+    }
+
+    /// <summary>
+    /// One line of host input: click, rclick, type, slide, wait, show or set.
     /// </summary>
     public static void Run(string line)
     {
@@ -161,6 +190,9 @@ public static class Host
                 break;
             case "show":
                 Show(words[1]);
+                break;
+            case "set":
+                Set(words[1], words[2]);
                 break;
             default:
                 Console.WriteLine("unknown command: " + line);
