@@ -64,12 +64,14 @@ public class EnvRunePanel : MonoBehaviour
 
     private void Update()
     {
-        // While offline, a pending query is dropped and the wait overlay is hidden, so an old
-        // query never times out after reconnecting. The status labels keep their last text.
+        // While offline, a pending query is dropped, the wait overlay is hidden and ManualQuery is
+        // enabled again, so an old query never times out after reconnecting. The status labels
+        // keep their last text.
         if (App.Instance.app_login_time <= 0 || App.Instance.runeInfo[0].connect != 1)
         {
             queryOverTime = -1f;
             ArmorQueryWait.SetActive(false);
+            ManualQuery.interactable = true;
             return;
         }
 
@@ -323,7 +325,7 @@ public class EnvRunePanel : MonoBehaviour
             return;
         }
         // The command is sent first. Old rows are then cleared and the button stays disabled until
-        // a reply arrives or the 3-second timeout re-enables it.
+        // a reply arrives, the 3-second timeout re-enables it or the panel goes offline.
         string command = "-runearmorlife";
         Utility.JudgeSendGMOrder(command);
         //显示查询时间

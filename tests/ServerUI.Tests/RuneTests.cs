@@ -80,6 +80,22 @@ public class RuneSilentServerTests : Scene
         Assert.True(Find(RuneTests.Panel + "/ManualQuery").GetComponent<Button>().interactable);
         Assert.Equal("无装甲", Text(RuneTests.Panel + "/Content/ArmorStatus/ModuleId"));
     }
+
+    [Fact]
+    public void GoingOfflineDuringQueryLetsTheNextQueryGoOut()
+    {
+        app.runeInfo[0].connect = 1;
+        Host.Click("ServerUI/EnvDeviceControlPanel/Rune");
+        EngineLoop.Frame(0f);
+        Host.Click(RuneTests.Panel + "/ManualQuery");
+        Assert.Equal("-runearmorlife", server.NextOrder());
+        app.runeInfo[0].connect = 0;
+        EngineLoop.Frame(0.1f);
+        app.runeInfo[0].connect = 1;
+        EngineLoop.Frame(0.1f);
+        Host.Click(RuneTests.Panel + "/ManualQuery");
+        Assert.Equal("-runearmorlife", server.NextOrder(500));
+    }
 }
 
 public class RuneManyArmorsTests : Scene
