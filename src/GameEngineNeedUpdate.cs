@@ -6,11 +6,14 @@ public class GameEngineNeedUpdate : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        InitGameObject();
+        if (GoUpdate == null)
+        {
+            InitGameObject();
+        }
     }
 
     /// <summary>
-    /// Public so that Init can find the child widgets before Start has run.
+    /// Public so that Init can find the child widgets before Start has run; Start then leaves them.
     /// </summary>
     public void InitGameObject()
     {

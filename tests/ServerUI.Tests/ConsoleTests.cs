@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +87,7 @@ public class ConsoleTests : Scene
         Assert.Equal("请更新引擎", Text("ServerUI/GameEngineNeedUpdate/Tip"));
         Host.Click("ServerUI/GameEngineNeedUpdate/UpdateBtn");
         Assert.StartsWith("https://", Application.openedURL);
+        Assert.Single(Regex.Matches(log.ToString(), "OpenURL"));
         Assert.True(Application.quitRequested);
     }
 }
