@@ -125,14 +125,15 @@ public class RobotPanelStatus : MonoBehaviour
     }
 
     /// <summary>
-    /// Until Init runs, m_connState is false, so nothing here touches the uninitialised fields.
-    /// When logged out or disconnected, the last drawn state stays on screen.
+    /// Until Init runs, robot is null and m_connState is false, so nothing here touches the
+    /// uninitialised fields. m_connState is read every frame, so a robot that reconnects is drawn
+    /// again. When logged out or disconnected, the last drawn state stays on screen.
     /// </summary>
     private void DoUpdate()
     {
+        if (robot != null) UpdateDate();
         if (App.Instance.app_login_time > 0 && m_connState)
         {
-            UpdateDate();
             UpdateButtonStatus();
             UpdateKickoffModule();
         }
@@ -176,7 +177,7 @@ public class RobotPanelStatus : MonoBehaviour
     /// <summary>
     /// This redraws the module online dots and warning markers every frame. A status of 2 or 3
     /// disables kick-off and hides any open Cancel/Confirm pair, which drops a pending
-    /// confirmation.
+    /// confirmation and shows the disabled kick-off button again.
     /// </summary>
     private void UpdateKickoffModule()
     {
@@ -204,6 +205,7 @@ public class RobotPanelStatus : MonoBehaviour
                 UWBOnlineIncorrect.SetActive(true);
             }
             UWBKickOff.interactable = false;
+            if (!UWBKickOff.gameObject.activeSelf) UWBKickOff.gameObject.SetActive(true);
             if (UWBCancel.gameObject.activeSelf) UWBCancel.gameObject.SetActive(false);
             if (UWBConfirm.gameObject.activeSelf) UWBConfirm.gameObject.SetActive(false);
         }
@@ -266,6 +268,7 @@ public class RobotPanelStatus : MonoBehaviour
                     ShootOnlineIncorrect.SetActive(true);
                 }
                 ShootKickOff.interactable = false;
+                if (!ShootKickOff.gameObject.activeSelf) ShootKickOff.gameObject.SetActive(true);
                 if (ShootCancel.gameObject.activeSelf) ShootCancel.gameObject.SetActive(false);
                 if (ShootConfirm.gameObject.activeSelf) ShootConfirm.gameObject.SetActive(false);
             }
@@ -301,6 +304,7 @@ public class RobotPanelStatus : MonoBehaviour
                     ShootOnlineIncorrect.SetActive(true);
                 }
                 ShootKickOff.interactable = false;
+                if (!ShootKickOff.gameObject.activeSelf) ShootKickOff.gameObject.SetActive(true);
                 if (ShootCancel.gameObject.activeSelf) ShootCancel.gameObject.SetActive(false);
                 if (ShootConfirm.gameObject.activeSelf) ShootConfirm.gameObject.SetActive(false);
             }

@@ -61,13 +61,38 @@ public class RobotTests : Scene
     }
 
     [Fact]
-    public void DisconnectedRobotGetsNoOrders()
+    public void DisconnectedRobotGetsNoOrdersUntilItReconnects()
     {
         robot.m_data.m_status.connState = false;
         Open();
         Host.Click("RobotPanel/FindRobot");
         Host.Click("RobotPanel/UWB/UWBConfirm");
         AssertNothingSent();
+        robot.m_data.m_status.connState = true;
+        Host.Frame();
+        AssertOrders("RobotPanel/", "FindRobot", "-find 3");
+    }
+
+    [Fact]
+    public void MismatchDuringKickOffConfirmShowsDisabledKickOffUntilItClears()
+    {
+        Open();
+        Host.Click("RobotPanel/UWB/UWBKickOff");
+        Host.Click("RobotPanel/Shoot/ShootKickOff");
+        robot.m_data.m_module.uwbStatus = 3;
+        robot.m_data.m_module.smallshooterDetect0Status = 2;
+        Host.Frame();
+        foreach (string kickOff in new[] { "RobotPanel/UWB/UWBKickOff", "RobotPanel/Shoot/ShootKickOff" })
+        {
+            Assert.True(Find(kickOff).activeSelf);
+            Assert.False(Find(kickOff).GetComponent<Button>().interactable);
+        }
+        Assert.False(Find("RobotPanel/UWB/UWBConfirm").activeSelf);
+        robot.m_data.m_module.uwbStatus = 0;
+        Host.Frame();
+        Host.Click("RobotPanel/UWB/UWBKickOff");
+        Host.Click("RobotPanel/UWB/UWBConfirm");
+        Assert.Equal("-modulewarning 3 14", server.NextOrder());
     }
 
     [Fact]
