@@ -57,13 +57,14 @@ public class HistoryException : MonoBehaviour
     }
     void Update()
     {
-        // A change in the record count triggers a redraw. A user on the last page follows the new
-        // last page to the bottom. Anyone else keeps their page and scroll position.
+        // A change in the record count triggers a redraw. A user on the last page, or on a page
+        // that no longer exists, follows the new last page to the bottom. Anyone else keeps their
+        // page and scroll position.
         if (itemCount != ExceptionRecorcd.Instance.exceptionRecordItems.Count)
         {
             bool isLast = curPageNum == sumPageNum;
             UpdateExceptionRecordPage();
-            if(isLast) 
+            if(isLast || curPageNum > sumPageNum) 
             {
                 curPageNum = sumPageNum;
                 curPageNumText.text = curPageNum.ToString();
