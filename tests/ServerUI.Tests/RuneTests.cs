@@ -64,13 +64,17 @@ public class RuneTests : Scene
 
 public class RuneSilentServerTests : Scene
 {
-    [Fact]
-    public void QueryTimesOutAfterThreeSecondsWithNoArmorRow()
+    public RuneSilentServerTests()
     {
         app.runeInfo[0].connect = 1;
         Host.Click("ServerUI/EnvDeviceControlPanel/Rune");
         EngineLoop.Frame(0f);
         Host.Click(RuneTests.Panel + "/ManualQuery");
+    }
+
+    [Fact]
+    public void QueryTimesOutAfterThreeSecondsWithNoArmorRow()
+    {
         EngineLoop.Frame(1.5f);
         EngineLoop.Frame(1.25f);
         Assert.True(Find(RuneTests.Panel + "/ArmorQueryWait").activeSelf);
@@ -84,10 +88,6 @@ public class RuneSilentServerTests : Scene
     [Fact]
     public void GoingOfflineDuringQueryLetsTheNextQueryGoOut()
     {
-        app.runeInfo[0].connect = 1;
-        Host.Click("ServerUI/EnvDeviceControlPanel/Rune");
-        EngineLoop.Frame(0f);
-        Host.Click(RuneTests.Panel + "/ManualQuery");
         Assert.Equal("-runearmorlife", server.NextOrder());
         app.runeInfo[0].connect = 0;
         EngineLoop.Frame(0.1f);
