@@ -124,7 +124,7 @@ public class HistoryException : MonoBehaviour
         // Records are indexed by list position. Page 3 covers indices 100–149.
         int index = (pageNum - 1) * every_page_itme_num;
 
-        for (int i = index; i < index + 50 && i < ExceptionRecorcd.Instance.exceptionRecordItems.Count; i++)
+        for (int i = index; i < index + every_page_itme_num && i < ExceptionRecorcd.Instance.exceptionRecordItems.Count; i++)
         {
             GameObject gameObject = Object.Instantiate(gridItemPrefab, gridTransform, false);
             gameObject.GetComponent<HistoryExceptionItem>().Init(i);
