@@ -19,9 +19,6 @@ public class HistoryExceptionItem : MonoBehaviour
         {
             return;
         }
-        string first = ExceptionRecorcd.Instance.PrimarycategoryDic[ExceptionRecorcd.Instance.exceptionRecordItems[id].type];
-        string second = ExceptionRecorcd.Instance.SecondarycategoryDic[ExceptionRecorcd.Instance.exceptionRecordItems[id].id];
-        string three = ExceptionRecorcd.Instance.exceptionRecordItems[id].contenttext;
         num.text = ExceptionRecorcd.Instance.exceptionRecordItems[id].nameID.ToString();
         this.first.text = ExceptionRecorcd.Instance.PrimarycategoryDic[ExceptionRecorcd.Instance.exceptionRecordItems[id].type];
         this.second.text = ExceptionRecorcd.Instance.SecondarycategoryDic[ExceptionRecorcd.Instance.exceptionRecordItems[id].id];
