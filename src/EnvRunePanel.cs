@@ -450,9 +450,9 @@ public class EnvRunePanel : MonoBehaviour
                 }
                 // The prefab is loaded synchronously for each row, so the whole reply is built
                 // within this one call.
-                GameObject asyncOperationHandle = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<GameObject>("ServerUI/ArmorStatus").WaitForCompletion();
-                GameObject go = GameObject.Instantiate(asyncOperationHandle);
-                UnityEngine.AddressableAssets.Addressables.Release(asyncOperationHandle);
+                GameObject armorStatusPrefab = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<GameObject>("ServerUI/ArmorStatus").WaitForCompletion();
+                GameObject go = GameObject.Instantiate(armorStatusPrefab);
+                UnityEngine.AddressableAssets.Addressables.Release(armorStatusPrefab);
 
                 go.transform.SetParent(Content);
                 go.transform.GetComponent<ArmorStatus>().Init((int)proto.lifeInfos[i].moduleId, (int)proto.lifeInfos[i].lifeState);
@@ -481,9 +481,9 @@ public class EnvRunePanel : MonoBehaviour
         }
         ArmorQueryWait.SetActive(false);
         ManualQuery.interactable = true;
-        GameObject asyncOperationHandle = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<GameObject>("ServerUI/ArmorStatus").WaitForCompletion();
-        GameObject go = GameObject.Instantiate(asyncOperationHandle);
-        UnityEngine.AddressableAssets.Addressables.Release(asyncOperationHandle);
+        GameObject armorStatusPrefab = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<GameObject>("ServerUI/ArmorStatus").WaitForCompletion();
+        GameObject go = GameObject.Instantiate(armorStatusPrefab);
+        UnityEngine.AddressableAssets.Addressables.Release(armorStatusPrefab);
         go.transform.SetParent(Content);
         go.transform.GetComponent<ArmorStatus>().Init(0, 0);
         ArmorStatusObj.Add(go);
