@@ -455,7 +455,7 @@ public class EnvRunePanel : MonoBehaviour
                 UnityEngine.AddressableAssets.Addressables.Release(armorStatusPrefab);
 
                 go.transform.SetParent(Content);
-                go.transform.GetComponent<ArmorStatus>().Init((int)proto.lifeInfos[i].moduleId, (int)proto.lifeInfos[i].lifeState);
+                go.transform.GetComponent<ArmorStatus>().Init(proto.lifeInfos[i].moduleId, proto.lifeInfos[i].lifeState);
                 go.transform.GetComponent<ArmorStatus>().InitSmallShow();
                 ArmorStatusObj.Add(go);
             }
