@@ -126,8 +126,8 @@ public class HistoryException : MonoBehaviour
 
         for (int i = index; i < index + every_page_itme_num && i < ExceptionRecorcd.Instance.exceptionRecordItems.Count; i++)
         {
-            GameObject gameObject = Object.Instantiate(gridItemPrefab, gridTransform, false);
-            gameObject.GetComponent<HistoryExceptionItem>().Init(i);
+            GameObject gridItem = Object.Instantiate(gridItemPrefab, gridTransform, false);
+            gridItem.GetComponent<HistoryExceptionItem>().Init(i);
         }
         // Top and Same close the forced-bottom window at once, so Update stops overriding the
         // scrollbar.
