@@ -69,11 +69,11 @@ public class HistoryException : MonoBehaviour
                 curPageNum = sumPageNum;
                 curPageNumText.text = curPageNum.ToString();
                 scrollTime = 0;
-                ShowCurPageRecord(sumPageNum, ScrollTpe.Bottom);
+                ShowCurPageRecord(sumPageNum, ScrollType.Bottom);
             }
             else
             {
-                ShowCurPageRecord(curPageNum, ScrollTpe.Same);
+                ShowCurPageRecord(curPageNum, ScrollType.Same);
             }
         }
 
@@ -104,10 +104,10 @@ public class HistoryException : MonoBehaviour
     {
         // Worked values: 0 records gives (−1)/50 + 1 = 1 page, since integer division truncates
         // toward zero. 50 records gives 1 page, and 51 gives 2.
-        sumPageNum = (ExceptionRecorcd.Instance.exceptionRecordItems.Count - 1) / every_page_itme_num + 1;
+        sumPageNum = (ExceptionRecorcd.Instance.exceptionRecordItems.Count - 1) / every_page_item_num + 1;
         sumPageNumText.text = sumPageNum.ToString();
     }
-    void ShowCurPageRecord(int pageNum, ScrollTpe showType)
+    void ShowCurPageRecord(int pageNum, ScrollType showType)
     {
         // Out-of-range pages are logged and ignored, leaving the current rows in place.
         if (pageNum < 1 || pageNum > sumPageNum)
@@ -122,27 +122,27 @@ public class HistoryException : MonoBehaviour
             Destroy(gridTransform.GetChild(i).gameObject);
         }
         // Records are indexed by list position. Page 3 covers indices 100–149.
-        int index = (pageNum - 1) * every_page_itme_num;
+        int index = (pageNum - 1) * every_page_item_num;
 
-        for (int i = index; i < index + every_page_itme_num && i < ExceptionRecorcd.Instance.exceptionRecordItems.Count; i++)
+        for (int i = index; i < index + every_page_item_num && i < ExceptionRecorcd.Instance.exceptionRecordItems.Count; i++)
         {
             GameObject gridItem = Object.Instantiate(gridItemPrefab, gridTransform, false);
             gridItem.GetComponent<HistoryExceptionItem>().Init(i);
         }
         // Top and Same close the forced-bottom window at once, so Update stops overriding the
         // scrollbar.
-        if (showType != ScrollTpe.Bottom)
+        if (showType != ScrollType.Bottom)
         {
             scrollTime = scrollMaxTime;
         }
         // Same keeps whatever scroll position the user had.
-        if(showType == ScrollTpe.Same) 
+        if(showType == ScrollType.Same) 
         {
             return;
         }
         StartCoroutine(ScrollToBottomNextFrame(showType));
     }
-    IEnumerator ScrollToBottomNextFrame(ScrollTpe showType)
+    IEnumerator ScrollToBottomNextFrame(ScrollType showType)
     {
         // Waits so that the old rows are gone and the new ones are laid out before the scrollbar
         // is moved.
@@ -154,7 +154,7 @@ public class HistoryException : MonoBehaviour
             verticalScrollbar.value = (int)showType;
         }
     }
-    enum ScrollTpe
+    enum ScrollType
     {
         Bottom,
         Top,
@@ -169,12 +169,12 @@ public class HistoryException : MonoBehaviour
         // rows.
         if (curPageNum == sumPageNum)
         {
-            StartCoroutine(ScrollToBottomNextFrame(ScrollTpe.Bottom));
+            StartCoroutine(ScrollToBottomNextFrame(ScrollType.Bottom));
             return;
         }
         curPageNum = sumPageNum;
         curPageNumText.text = curPageNum.ToString();
-        ShowCurPageRecord(sumPageNum, ScrollTpe.Bottom);
+        ShowCurPageRecord(sumPageNum, ScrollType.Bottom);
     }
     #endregion
     #region 按钮处理
@@ -185,7 +185,7 @@ public class HistoryException : MonoBehaviour
         if (pageNum == curPageNum) return;
         curPageNum = pageNum;
         curPageNumText.text = curPageNum.ToString();
-        ShowCurPageRecord(curPageNum, ScrollTpe.Top);
+        ShowCurPageRecord(curPageNum, ScrollType.Top);
     }
     void OnNextPageBtn()
     {
@@ -193,7 +193,7 @@ public class HistoryException : MonoBehaviour
         if (pageNum == curPageNum) return;
         curPageNum = pageNum;
         curPageNumText.text = curPageNum.ToString();
-        ShowCurPageRecord(curPageNum, ScrollTpe.Top);
+        ShowCurPageRecord(curPageNum, ScrollType.Top);
     }
     void OnCurPageNumBtn()
     {
@@ -209,12 +209,12 @@ public class HistoryException : MonoBehaviour
     {
         if (curPageNum == 1)
         {
-            StartCoroutine(ScrollToBottomNextFrame(ScrollTpe.Top));
+            StartCoroutine(ScrollToBottomNextFrame(ScrollType.Top));
             return;
         }
         curPageNum = 1;
         curPageNumText.text = curPageNum.ToString();
-        ShowCurPageRecord(curPageNum, ScrollTpe.Top);
+        ShowCurPageRecord(curPageNum, ScrollType.Top);
     }
     /// <summary>
     /// Both submit and end-edit land here. Entries are clamped, so 0 becomes 1, and 999 with 3
@@ -233,7 +233,7 @@ public class HistoryException : MonoBehaviour
                 {
                     curPageNum = pageNum;
                     curPageNumText.text = curPageNum.ToString();
-                    ShowCurPageRecord(curPageNum, ScrollTpe.Top);
+                    ShowCurPageRecord(curPageNum, ScrollType.Top);
                 }
             }
             else
@@ -271,7 +271,7 @@ public class HistoryException : MonoBehaviour
     private Scrollbar verticalScrollbar;
     private TMPro.TextMeshProUGUI curPageNumText, sumPageNumText;
     private TMPro.TMP_InputField pageNumInput;
-    private int every_page_itme_num = 50;
+    private int every_page_item_num = 50;
     private int curPageNum;
     private int sumPageNum;
     private float scrollTime = 0.0f;
