@@ -131,7 +131,7 @@ public class RobotPanelStatus : MonoBehaviour
     /// </summary>
     private void DoUpdate()
     {
-        if (robot != null) UpdateDate();
+        if (robot != null) UpdateData();
         if (App.Instance.app_login_time > 0 && m_connState)
         {
             UpdateButtonStatus();
@@ -139,7 +139,7 @@ public class RobotPanelStatus : MonoBehaviour
         }
     }
 
-    private void UpdateDate()
+    private void UpdateData()
     {
         m_connState = robot.m_data.m_status.connState;
     }
