@@ -9,7 +9,7 @@ public class BGMusicSetting : MonoBehaviour
     void Start()
     {
         bgSoundSlider = this.transform.Find("Slider").GetComponent<RMSlider>();
-        bgSoundSlider.AddListener(OnBgSoundSliderCHanged);
+        bgSoundSlider.AddListener(OnBgSoundSliderChanged);
     }
 
     // Update is called once per frame
@@ -18,7 +18,7 @@ public class BGMusicSetting : MonoBehaviour
 
     }
 
-    private void OnBgSoundSliderCHanged(float value)
+    private void OnBgSoundSliderChanged(float value)
     {
         // The value is truncated toward zero into the stored integer volume, so 0.9 stores 0.
         App.Instance.m_settings.exceptionTipSound = (int)value;
